@@ -44,13 +44,13 @@ public class xfODBCDataObjectEnumeratorTests : IDisposable
 		insert.ExecuteNonQuery();
 	}
 
-	private List<string> Keys(object[] restrictions, string sort = null, string column = "FK_NAME")
+	private List<string> Keys(object[] restrictions, string sort, params string[] columns)
 	{
 		DataReader reader = _enumerator.EnumerateObjects("ForeignKey", null, restrictions, sort, null);
 		List<string> values = new List<string>();
 		while (reader.Read())
 		{
-			values.Add((string)reader.GetItem(column));
+			values.Add(string.Join(" ", columns.Select(column => reader.GetItem(column))));
 		}
 		reader.Close();
 		return values;
@@ -64,18 +64,17 @@ public class xfODBCDataObjectEnumeratorTests : IDisposable
 	[Fact]
 	public void OwnerAndTableRestrictionsReturnThatTablesKeys()
 	{
-		Assert.Equal(new[] { "FK_ORD_CUST", "FK_ORD_PROD" }, Keys(Restrictions("SALES", "ORDERS")));
-		Assert.Equal(new[] { "ORDERS", "ORDERS" }, Keys(Restrictions("SALES", "ORDERS"), column: "FKTABLE_NAME"));
-		Assert.Equal(new[] { "CUSTOMER", "PRODUCT" }, Keys(Restrictions("SALES", "ORDERS"), column: "PKTABLE_NAME"));
+		Assert.Equal(new[] { "FK_ORD_CUST ORDERS CUSTOMER", "FK_ORD_PROD ORDERS PRODUCT" },
+			Keys(Restrictions("SALES", "ORDERS"), null, "FK_NAME", "FKTABLE_NAME", "PKTABLE_NAME"));
 	}
 
 	[Fact]
 	public void RestrictionsAndSortShapeTheQuery()
 	{
-		Assert.Equal(new[] { "FK_OLD_CUST", "FK_ORD_CUST", "FK_LINE_ORD", "FK_ORD_PROD" }, Keys(new object[] { null, null, null, null, "SALES" }));
-		Assert.Equal(new[] { "FK_ORD_CUST", "FK_LINE_ORD", "FK_ORD_PROD" }, Keys(Restrictions("SALES", "")));
-		Assert.Equal(new[] { "FK_OLD_CUST", "FK_ORD_CUST", "FK_ORD_PROD" }, Keys(Restrictions(null, "ORDERS")));
-		Assert.Equal(new[] { "FK_ORD_PROD", "FK_ORD_CUST", "FK_OLD_CUST", "FK_LINE_ORD" }, Keys(new object[0], "12 desc"));
+		Assert.Equal(new[] { "FK_OLD_CUST", "FK_ORD_CUST", "FK_LINE_ORD", "FK_ORD_PROD" }, Keys(new object[] { null, null, null, null, "SALES" }, null, "FK_NAME"));
+		Assert.Equal(new[] { "FK_ORD_CUST", "FK_LINE_ORD", "FK_ORD_PROD" }, Keys(Restrictions("SALES", ""), null, "FK_NAME"));
+		Assert.Equal(new[] { "FK_OLD_CUST", "FK_ORD_CUST", "FK_ORD_PROD" }, Keys(Restrictions(null, "ORDERS"), null, "FK_NAME"));
+		Assert.Equal(new[] { "FK_ORD_PROD", "FK_ORD_CUST", "FK_OLD_CUST", "FK_LINE_ORD" }, Keys(new object[0], "12 desc", "FK_NAME"));
 	}
 
 	[Fact]
@@ -92,7 +91,7 @@ public class xfODBCDataObjectEnumeratorTests : IDisposable
 		Assert.Contains("xfODBCDataObjectEnumerator EnumerateObjects", entry.Message);
 		// Another thread must get the lock; waiting here keeps Dispose on this thread.
 #pragma warning disable xUnit1031
-		Assert.Equal(4, Task.Run(() => Keys(new object[0])).Result.Count);
+		Assert.Equal(4, Task.Run(() => Keys(new object[0], null, "FK_NAME")).Result.Count);
 #pragma warning restore xUnit1031
 		Directory.Delete(logFolder, true);
 	}

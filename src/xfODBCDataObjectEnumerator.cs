@@ -102,7 +102,7 @@ namespace xfODBCSpecialization
             {
                 xfUtilities.writeToEventLog(ex, "xfODBCDataObjectEnumerator EnumerateObjects");
                 // The error is logged before being rethrown so the caller still sees the failure.
-                throw ex;
+                throw;
             }
 			finally
 			{

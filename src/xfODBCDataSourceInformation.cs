@@ -47,7 +47,7 @@ namespace xfODBCSpecialization
             catch (Exception ex)
             {
                 xfUtilities.writeToEventLog(ex, "xfODBCDataSourceInformation");
-                throw ex;
+                throw;
             }
         }
 

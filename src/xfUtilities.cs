@@ -26,9 +26,11 @@ namespace xfODBCSpecialization
             // logging never hides the original exception.
             try
             {
-                EventLog el = new EventLog();
-                el.Source = "xfOdbcSpecialization";
-                el.WriteEntry(logMessage, EventLogEntryType.Error);
+                using (EventLog el = new EventLog())
+                {
+                    el.Source = "xfOdbcSpecialization";
+                    el.WriteEntry(logMessage, EventLogEntryType.Error);
+                }
             }
             catch (Exception)
             {

@@ -53,8 +53,7 @@ namespace xfODBCSpecialization
 
         public object GetValue(string propName)
         {
-            object I = this[propName];
-            return I;
+            return this[propName];
         }
 
         protected override object RetrieveValue(string propertyName)
@@ -76,7 +75,7 @@ namespace xfODBCSpecialization
 
         void IObjectWithSite.GetSite(ref Guid riid, out IntPtr ppobj)
         {
-            ppobj = System.IntPtr.Zero;
+            ppobj = IntPtr.Zero;
             // Always throws, after ppobj has been set to zero so the out parameter is assigned.
             Marshal.ThrowExceptionForHR(E_NOTIMPL);
         }

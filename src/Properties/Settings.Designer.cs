@@ -23,8 +23,7 @@ namespace xfODBCSpecialization.Properties
 			{
 				if (Resources._resMgr == null)
 				{
-					ResourceManager manager = new ResourceManager("Resources", typeof(Resources).Assembly);
-					Resources._resMgr = manager;
+					Resources._resMgr = new ResourceManager("Resources", typeof(Resources).Assembly);
 				}
 				return Resources._resMgr;
 			}
